@@ -60,6 +60,9 @@ public class CollisionTrigger : MonoBehaviour
         {
             Instantiate(OnCollect, transform.position, Quaternion.identity);
             guimanager.instance.OneShotAudioSource.PlayOneShot(clip);
+            LevelManager levelmanager = FindObjectOfType<LevelManager>();
+            levelmanager.orbsCollected++;
+            guimanager.instance.SetGameOrbsText(levelmanager.orbsCollected.ToString());
             Destroy(gameObject);
         }
         else if (hit.tag == "shuriken" && destroytype == DestroyType.orbspawner

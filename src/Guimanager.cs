@@ -109,7 +109,8 @@ public class guimanager : MonoBehaviour {
         {
             UnlockAllLevels();
         }
-        istutorial = false;
+        // Until the tutorial is cleared, playing level 1 is the tutorial.
+        istutorial = PlayerPrefs.GetInt("tutorial") != 1;
         // First-launch defaults are written before the orb text and level states below read them.
         SetFirstLaunchPrefs();
         // The instance is assigned before DontDestroyOnLoad so LevelManager and WavesManager can

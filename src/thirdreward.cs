@@ -11,8 +11,8 @@ using UnityEngine;  // Unity Engine Library
 public class thirdreward : MonoBehaviour
 {
     public GameObject panl;
-    private UnityEngine.UI.Text quit;
-    private UnityEngine.UI.Text start;
+    public UnityEngine.UI.Text quit;
+    public UnityEngine.UI.Text start;
     
 
     // Use this for initialization
