@@ -358,10 +358,11 @@ public static class Scenes
         checkpoint.sprite.color = Color.grey;
         checkpoint.clip = Clip("checkpoint");
         Enemy("Enemy", level, 6f, 270f, orb);
+        Enemy("Enemy", lm.worlds[2].levels[1].levelObj, 3f, 90f, orb);
 
         var tutorial = lm.tutorial = Go("Tutorial", lm.gameObject, active: false);
         foreach (Tutorial.Functionality f in System.Enum.GetValues(typeof(Tutorial.Functionality)))
-            Box<Tutorial>(Go("Tutorial" + f, tutorial, 3f * (int)f)).functionality = f;
+            Box<Tutorial>(Go(f.ToString(), tutorial, 3f * (int)f)).functionality = f;
 
         var randomizer = Add<Randomizer>(Go("Randomizer"));
         randomizer.bgmusic = Music("Music1", randomizer.gameObject);

@@ -232,7 +232,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        public readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public Shader shader { get; private set; }
         public Material(Shader shader) { this.shader = shader; }
 
