@@ -74,14 +74,11 @@ public class PlayerMove : MonoBehaviour
 
     public void shootShuriken()
     {
-        // The shuriken button stays non-interactable for the cooldown, and no throw starts meanwhile.
-        if (guimanager.instance.btns.shurikenbtn.interactable)
-        {
-            anim.SetBool("shuriken", true);     // the clip's event calls Shoot.ShurikenTrigger
-            guimanager.instance.StartCoroutine(ShurikenCooldown());
-        }
+        anim.SetBool("shuriken", true);     // the clip's event calls Shoot.ShurikenTrigger
+        guimanager.instance.StartCoroutine(ShurikenCooldown());
     }
 
+    // The shuriken button stays non-interactable for the cooldown, so no throw starts meanwhile.
     IEnumerator ShurikenCooldown()
     {
         guimanager.instance.btns.shurikenbtn.interactable = false;
