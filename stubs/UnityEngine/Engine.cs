@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -262,12 +261,18 @@ namespace UnityEngine
             Console.WriteLine("exception: " + e.GetType().Name + ": " + e.Message);
         }
 
-        // Copies what the engine serializes: every field below Component, but for [NonSerialized] ones.
+        // Copies what the engine serializes: the public fields, but for [NonSerialized] and readonly
+        // ones, and whether a behaviour is enabled. The rest keeps the values a new object has.
         internal static void CopyFields(Component source, object copy, Dictionary<object, object> map)
         {
-            for (Type t = source.GetType(); t != typeof(Component); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized) f.SetValue(copy, Remap(f.GetValue(source), map));
+            if (source is Behaviour b) ((Behaviour)copy).m_Enabled = b.m_Enabled;
+            Copy(source, copy, map);
+        }
+
+        static void Copy(object source, object copy, Dictionary<object, object> map)
+        {
+            foreach (var f in source.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                if (!f.IsNotSerialized && !f.IsInitOnly) f.SetValue(copy, Remap(f.GetValue(source), map));
         }
 
         static object Remap(object value, Dictionary<object, object> map)
@@ -288,10 +293,8 @@ namespace UnityEngine
             Type type = value?.GetType();
             if (type == null || !type.IsClass || value is Delegate || type.Assembly == typeof(object).Assembly || !type.IsDefined(typeof(SerializableAttribute), false))
                 return value;
-            object clone = RuntimeHelpers.GetUninitializedObject(type);
-            for (Type t = type; t != null; t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    f.SetValue(clone, Remap(f.GetValue(value), map));
+            object clone = Activator.CreateInstance(type, true);
+            Copy(value, clone, map);
             return clone;
         }
     }
