@@ -233,8 +233,7 @@ namespace UnityEngine
     public class Material : Object
     {
         public readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        public Shader shader { get; private set; }
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
 
         public void SetFloat(int nameID, float value) { floats[Shader.PropertyName(nameID)] = value; }
         public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0f; }

@@ -43,7 +43,7 @@ namespace UnityEngine
         {
             roots.Clear(); destroys.Clear(); loading.Clear(); routines.Clear(); scenes.Clear(); order.Clear();
             pending = null; active = default(Scene); time = 0; frame = 0; quit = false;
-            Time.timeScale = 1f; Time.deltaTime = 0f; Time.time = 0f;
+            Time.timeScale = 1f; Time.deltaTime = 0f;
             Input.held.Clear(); Input.down.Clear(); Input.up.Clear();
             PlayerPrefs.DeleteAll();
             AudioListener.pause = false;
@@ -81,7 +81,6 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = Step * Time.timeScale;
             time += Time.deltaTime;
-            Time.time = (float)time;
             Component[] live = Active().SelectMany(g => g.components).ToArray();
             foreach (var c in live)
                 if (!c.started && Live(c)) { c.started = true; Call(c, "Start"); }

@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float deltaTime, time, timeScale = 1f;
+        public static float deltaTime, timeScale = 1f;
     }
 
     public enum KeyCode { UpArrow, DownArrow }
