@@ -190,6 +190,9 @@ public class LevelTests
         Do("touch Player(Clone) Tutorial/jump");
         Assert.True(Active("Jump") && !Active("ShurikenButton"));
         Assert.Same(Find("Tutorial/jump").transform, Lm.lastspawn);
+        Do("touch Player(Clone) BottomCollider; wait 2.1");
+        Assert.Equal(3f, X("Player(Clone)"));
+        Assert.Equal(3, Lm.spawnsAvailable);
         Do("touch Player(Clone) Tutorial/dash; click DashButton");
         Assert.Equal(1, Int("dashcount"));
         string o = Do("wait 0.5; touch Player(Clone) Finish; wait 2.2");
