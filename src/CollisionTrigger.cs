@@ -65,8 +65,8 @@ public class CollisionTrigger : MonoBehaviour
             guimanager.instance.SetGameOrbsText(levelmanager.orbsCollected.ToString());
             Destroy(gameObject);
         }
-        else if (hit.tag == "shuriken" && destroytype == DestroyType.orbspawner
-        || hit.tag == "Player" && hit.GetComponentInParent<PlayerMove>().isdash)
+        else if ((hit.tag == "shuriken" || hit.tag == "Player" && hit.GetComponentInParent<PlayerMove>().isdash)
+        && destroytype == DestroyType.orbspawner)
         {
             // 0–49 spawns an orb and 50–99 a bomb, for even odds.
             int spawn = Random.Range(0, 100);

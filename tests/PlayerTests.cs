@@ -95,6 +95,8 @@ public class PlayerTests
         Assert.Contains("can't be clicked", Do("click DashButton"));
         Do("wait 11.5");
         Assert.True(Gm.btns.dashbtn.interactable);
+        Assert.DoesNotContain("exception", Do("click DashButton; touch Player(Clone) Finish"));
+        Assert.False(Active("Gameplay"));
     }
 
     [Fact]
