@@ -118,6 +118,7 @@ public static class Host
         if (go.GetComponent<Animator>() is Animator anim)
             line.Add("animator" + (anim.enabled ? "" : " (off)") + (anim.state != "" ? " state " + anim.state : "") + string.Concat(anim.parameters.Select(p => " " + p.Key + "=" + p.Value)));
         if (go.GetComponent<Rigidbody>() is Rigidbody body) line.Add("spin " + body.angularVelocity);
+        if (go.GetComponent<Rigidbody2D>() is Rigidbody2D body2D) line.Add("velocity " + body2D.velocity);
         if (go.GetComponent<Renderer>() is Renderer renderer && renderer.material)
             line.Add("material " + renderer.material.name + string.Concat(renderer.material.floats.Select(p => " " + p.Key + "=" + p.Value.ToString("0.00", CultureInfo.InvariantCulture))));
         Console.WriteLine(string.Join(" ", line));

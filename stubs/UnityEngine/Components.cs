@@ -173,8 +173,8 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip) { Print("sound: " + clip?.name); }
         public void Play() { isPlaying = true; Print("sound: " + clip?.name + (loop ? " (loop)" : "")); }
         public void Stop() { isPlaying = false; Print("sound: stop " + clip?.name); }
-        public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = true; }
+        public void Pause() { isPlaying = false; Print("sound: pause " + clip?.name); }
+        public void UnPause() { isPlaying = true; Print("sound: unpause " + clip?.name); }
 
         static void Print(string line) { if (!AudioListener.pause) Console.WriteLine(line); }
     }

@@ -28,7 +28,9 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public float fillAmount = 1f;
+        float fill = 1f;
+        /// <summary>Clamped to 0..1, as the engine keeps it.</summary>
+        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
         public float alpha { get; private set; } = 1f;
 
         /// <summary>Keeps the alpha that the fade ends at.</summary>
