@@ -59,7 +59,7 @@ public class EnableDisable : MonoBehaviour
 
     void CooldownTimer()
     {
-        // Counts down only while the button is non-interactable. currtime resets only in OnEnable.
+        // Counts down only while the button is non-interactable, and resets while it is interactable.
         // Example: a 10 s cooldown with 4 s elapsed gives fill 0.6.
         if (!abilitybtn.interactable)
         {
@@ -69,6 +69,7 @@ public class EnableDisable : MonoBehaviour
         else
         {
             cooldownimage.fillAmount = 0;
+            currtime = cooldowntime;
         }
     }
 

@@ -59,6 +59,8 @@ public class PlayerTests
         Assert.Equal(0.5f, Get<Image>("ShurikenButton/Cooldown").fillAmount, 1);
         Do("wait 0.55");
         Assert.True(Gm.btns.shurikenbtn.interactable);
+        Do("click ShurikenButton; wait 0.5");
+        Assert.Equal(0.5f, Get<Image>("ShurikenButton/Cooldown").fillAmount, 1);
         Do("wait 1");
         Assert.False(Active("Shuriken(Clone)"));
     }
