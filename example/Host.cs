@@ -49,10 +49,11 @@ public static class Host
                 case "click": Click(word[1]); break;
                 case "key": Engine.Press(word[1]); break;
                 case "keyup": Engine.Release(word[1]); break;
-                case "touch": Touch(word[1], word[2]); break;
+                case "touch": Touch(word[1], word[2], "OnTriggerEnter2D", "OnTriggerStay2D"); break;
+                case "leave": Touch(word[1], word[2], "OnTriggerExit2D"); break;
                 case "event": Find(word[1])?.SendMessage(word[2], new AnimationEvent { intParameter = word.Length > 3 ? int.Parse(word[3]) : 0 }); break;
                 case "show": Show(word.Length > 1 ? word[1] : null); break;
-                default: Console.WriteLine("commands: wait S, click NAME, key K, keyup K, touch A B, event OBJ METHOD [N], show [NAME]"); break;
+                default: Console.WriteLine("commands: wait S, click NAME, key K, keyup K, touch A B, leave A B, event OBJ METHOD [N], show [NAME]"); break;
             }
         }
         catch (Exception e) { Console.WriteLine("exception: " + e.GetType().Name + ": " + e.Message); }
@@ -83,12 +84,12 @@ public static class Host
         else Console.WriteLine(name + " can't be clicked");
     }
 
-    static void Touch(string a, string b)
+    static void Touch(string a, string b, params string[] messages)
     {
         GameObject first = Find(a), second = Find(b);
         Collider2D one = Collider(first), other = Collider(second);
         if (!one || !other) return;
-        foreach (var message in new[] { "OnTriggerEnter2D", "OnTriggerStay2D" })
+        foreach (var message in messages)
         {
             first.SendMessage(message, other);
             second.SendMessage(message, one);

@@ -107,8 +107,7 @@ public class FallingFountains : MonoBehaviour
     {
         if (hit.tag == "Player" && this.type == FallingFountains.Type.movingplatform)
         {
-            // The player's root is parented to the platform so it rides along; nothing here undoes
-            // that.
+            // The player's root is parented to the platform so it rides along until it leaves.
             hit.transform.root.parent = base.transform;
         }
         else if (hit.tag == "Player" && this.type == FallingFountains.Type.fallingspear)
@@ -116,6 +115,14 @@ public class FallingFountains : MonoBehaviour
             base.StartCoroutine(this.EnableFallingSpears());
             // The trigger turns itself off so the spear sequence starts only once.
             base.GetComponent<Collider2D>().enabled = false;
+        }
+    }
+
+    public void OnTriggerExit2D(Collider2D hit)
+    {
+        if (hit.tag == "Player" && this.type == FallingFountains.Type.movingplatform)
+        {
+            hit.GetComponentInParent<PlayerMove>().transform.parent = null;
         }
     }
 

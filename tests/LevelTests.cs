@@ -98,11 +98,16 @@ public class LevelTests
         Assert.Same(Find("Platform").transform, Find("Player(Clone)").transform.parent);
         Assert.NotEqual(platform, X("Platform"));
         Assert.Equal(X("Platform") - platform, X("Player(Clone)") - player, 3);
+        player = X("Player(Clone)");
+        Do("leave Player(Clone) Platform; wait 0.5");
+        Assert.True(Find("Player(Clone)").transform.parent is null && X("Player(Clone)") == player);
         Assert.NotEqual(0f, Find("Pillar").transform.position.y);
         Do("touch Player(Clone) FallingSpears; wait 0.1");
         Assert.True(Active("FallingSpear1") && !Active("FallingSpear2"));
         Do("wait 0.5; touch Player(Clone) FallingSpears; wait 0.1");
         Assert.True(Active("FallingSpear2") && !Active("FallingSpear3"));
+        Do("touch Player(Clone) Pit; wait 3");
+        Assert.True(Lm && Active("Player(Clone)"));
     }
 
     [Fact]
