@@ -121,9 +121,7 @@ public class guimanager : MonoBehaviour {
         SetOrbTexts();
         CheckLevelState();
         CheckSound();
-        // This overwrites the saved orb count on every start, after SetOrbTexts has already shown
-        // the old value.
-        PlayerPrefs.SetInt("orbs", 901290120);
+        SelectAbility(PlayerPrefs.GetString("selectedability"));
         LevelManager.worldno = 1;
         btns.abilityPurchase.color = Color.gray;
         disabletutorialanimators();

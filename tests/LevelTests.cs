@@ -152,7 +152,7 @@ public class LevelTests
         o = Do("wait 1");
         Assert.Equal(0f, Time.timeScale);
         Assert.Contains("analytics: progression Complete, 1, 1, Level_Progress\nad: shown", o);
-        Assert.Equal(new[] { 3, 3, 3, 901290121, 2, 1 }, new[] { Int("dashcount"), Int("invicount"), Int("shieldcount"), Int("orbs"), Int("1levelno"), Int("rateus") });
+        Assert.Equal(new[] { 3, 3, 3, 1, 2, 1 }, new[] { Int("dashcount"), Int("invicount"), Int("shieldcount"), Int("orbs"), Int("1levelno"), Int("rateus") });
         Assert.Equal("x1 x1", Get<Text>("Complete/DashReward").text + " " + Get<Text>("Complete/OrbsCollected").text);
     }
 

@@ -17,7 +17,7 @@ public class MenuTests
         Assert.Equal(7f, PlayerPrefs.GetFloat("shieldduration"));
         Assert.Equal("dashbtn", PlayerPrefs.GetString("selectedability"));
         Assert.Equal(new[] { 1, 1, 0 }, new[] { Int("1levelno"), Int("sound"), Int("rateus") });
-        Assert.Equal(901290120, Int("orbs"));
+        Assert.Equal(100, Int("orbs"));
         Assert.Equal("menu", SceneManager.GetActiveScene().name);
         Assert.False(Active("Loading"));
         Assert.Equal("100", Get<Text>("Menu/Orbs").text);
@@ -90,6 +90,7 @@ public class MenuTests
     public void SelectAbilityShowsOnlyTheChosenButtonWhileItHasCharges()
     {
         Start(Ready + "shieldcount int 0\n", "wait 0.1; click SelectInvisibility");
+        Restart("wait 0.1");
         Assert.Equal(Gm.btns.invisprite, Gm.btns.abilityselectbtn.sprite);
         Assert.True(Gm.btns.invibtn.gameObject.activeSelf);
         Assert.False(Gm.btns.dashbtn.gameObject.activeSelf || Gm.btns.shieldbtn.gameObject.activeSelf);
