@@ -111,6 +111,7 @@ public static class Host
     static void Print(GameObject go, string indent)
     {
         var line = new List<string> { indent + go.name, ((Vector2)go.transform.position).ToString() };
+        if (go.transform.localEulerAngles != Vector3.zero) line.Add("rotation " + go.transform.localEulerAngles);
         if (go.GetComponent<Text>() is Text text) line.Add("text \"" + text.text + "\"");
         if (go.GetComponent<Image>() is Image image)
             line.Add("image " + (image.sprite ? image.sprite.name + " " : "") + Describe(image.color) + (image.fillAmount != 1f ? " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "") + (image.alpha != 1f ? " alpha " + image.alpha : ""));

@@ -230,11 +230,12 @@ public class EnemyAi : MonoBehaviour
 
     public void Turn()
     {
-        if (base.transform.localEulerAngles.y == 90f)
+        // Within a degree, as the eased facing never lands exactly on 90 or 270.
+        if (Mathf.Abs(base.transform.localEulerAngles.y - 90f) < 1f)
         {
             base.transform.localEulerAngles = new Vector3(base.transform.localEulerAngles.x, 270f, base.transform.localEulerAngles.z);
         }
-        else if (base.transform.localEulerAngles.y == 270f)
+        else if (Mathf.Abs(base.transform.localEulerAngles.y - 270f) < 1f)
         {
             base.transform.localEulerAngles = new Vector3(base.transform.localEulerAngles.x, 90f, base.transform.localEulerAngles.z);
         }

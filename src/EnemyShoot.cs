@@ -31,9 +31,9 @@ public class EnemyShoot : MonoBehaviour
 
     public void Turn()
     {
-        // Unlike EnemyAi.Turn, any angle other than exactly 90 flips to 90, and x and z are reset
-        // to zero.
-        if (this.ai.transform.localEulerAngles.y == 90f)
+        // Unlike EnemyAi.Turn, any angle more than a degree off 90 flips to 90, and x and z are
+        // reset to zero.
+        if (Mathf.Abs(this.ai.transform.localEulerAngles.y - 90f) < 1f)
         {
             this.ai.transform.localEulerAngles = new Vector3(0f, 270f, 0f);
         }

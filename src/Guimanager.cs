@@ -415,6 +415,7 @@ public class guimanager : MonoBehaviour {
         }
     }
     public void Right(){
+        if(player)
         player.Right();
     }
     public void dashmoveright()
@@ -426,6 +427,7 @@ public class guimanager : MonoBehaviour {
         dashright = false;
     }
     public void Left(){        
+        if(player)
         player.Left();
     }
     public void LeftRightRelease()

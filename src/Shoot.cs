@@ -32,7 +32,7 @@ public class Shoot : MonoBehaviour
 
     /// <summary>
     /// Dash reuses the shield flag, so the player ignores enemy triggers while dashfun is active. A
-    /// shield ending at the same time clears the flag too.
+    /// dash ending keeps the flag while the shield is shown; a shield ending mid-dash clears it.
     /// </summary>
     public void dashenable()
     {
@@ -42,7 +42,7 @@ public class Shoot : MonoBehaviour
 
     public void dashdisable()
     {
-        player.shield = false;
+        player.shield = shieldimage.activeSelf;
         dashfun.SetActive(false);
     }
 

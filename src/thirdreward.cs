@@ -30,7 +30,7 @@ public class thirdreward : MonoBehaviour
 
         // Parsing the string to and int that comapare exe. 
         int startingvalue = int.Parse(start.text);
-        int endvalue = int.Parse(quit.text);
+        int.TryParse(quit.text, out int endvalue); // no quit date yet reads as 0
 
         // diffrence must be greater that 0
         int Difference = startingvalue - endvalue;

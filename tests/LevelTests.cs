@@ -35,6 +35,10 @@ public class LevelTests
         Assert.Equal("turn", Get<Animator>("Enemy/Body/Anim").state);
         Do("event Enemy/Body/Anim Turn");
         Assert.Equal(270f, ai.transform.localEulerAngles.y);
+        Do("wait 2; event Enemy/Body Turn");
+        Assert.Equal(270f, ai.transform.localEulerAngles.y);
+        Do("wait 2; event Enemy/Body/Anim Turn");
+        Assert.Equal(270f, ai.transform.localEulerAngles.y);
         string o = Do("wait 1; click ShurikenButton; event Player(Clone)/Body ShurikenTrigger; touch Shuriken(Clone) Enemy/Body");
         Assert.Contains("sound: enemydeath", o);
         Assert.True(ai.isdead && !ai.enabled && Active("Orb(Clone)"));
@@ -198,7 +202,9 @@ public class LevelTests
         Do("touch Player(Clone) BottomCollider; wait 2.1");
         Assert.Equal(3f, X("Player(Clone)"));
         Assert.Equal(3, Lm.spawnsAvailable);
-        Do("touch Player(Clone) Tutorial/dash; click DashButton");
+        Do("touch Player(Clone) Tutorial/dash; click DashButton; event Player(Clone)/Body dashenable");
+        Do("touch Player(Clone) Tutorial/shield; click ShieldButton; event Player(Clone)/Body dashdisable");
+        Assert.True(Player.shield);
         Assert.Equal(1, Int("dashcount"));
         string o = Do("wait 0.5; touch Player(Clone) Finish; wait 2.2");
         Assert.Contains("analytics: progression Complete, Tutorial, 0", o);

@@ -13,6 +13,7 @@ public class MenuTests
         string o = Start("", "wait 0.1");
         Assert.Contains("analytics: initialize", o);
         Assert.Contains("log: starting date " + DateTime.Now.ToString("dd"), o);
+        Assert.DoesNotContain("exception", o);
         Assert.Equal(12f, PlayerPrefs.GetFloat("dashcooldown"));
         Assert.Equal(7f, PlayerPrefs.GetFloat("shieldduration"));
         Assert.Equal("dashbtn", PlayerPrefs.GetString("selectedability"));
