@@ -15,7 +15,7 @@ public class EnemyAi : MonoBehaviour
         chase
     }
 
-    private EnemyAi.State state;
+    private State state;
 
     public Transform rightlimit;
 
@@ -72,7 +72,7 @@ public class EnemyAi : MonoBehaviour
         {
             // In the tutorial both speed and speedmultiplier are zeroed, so the walk animation
             // never starts and chasing gives no extra speed.
-            this.speed = (this.speedmultiplier = 0f);
+            this.speed = this.speedmultiplier = 0f;
             if (this.istutAxeman)
             {
                 base.transform.eulerAngles = new Vector3(0f, 180f, 0f);
@@ -80,9 +80,9 @@ public class EnemyAi : MonoBehaviour
         }
         // Facing 90 degrees counts as heading for rightlimit; any other start angle heads for
         // leftlimit.
-        this.facingDirectionPos = ((base.transform.eulerAngles.y != 90f) ? this.leftlimit.position : this.rightlimit.position);
+        this.facingDirectionPos = (base.transform.eulerAngles.y != 90f) ? this.leftlimit.position : this.rightlimit.position;
         this.CurrSpeed = this.speed;
-        this.state = EnemyAi.State.walk;
+        this.state = State.walk;
         this.sound = base.GetComponentInChildren<SoundManager>();
         this.MaxhealthCalculate();
     }
@@ -104,7 +104,7 @@ public class EnemyAi : MonoBehaviour
     private void Update()
     {
         // A missing player counts the same as a dead one: the enemy stops walking and attacking.
-        if (!(this.player ? this.player.GetComponent<PlayerMove>().isdead : true))
+        if (this.player && !this.player.GetComponent<PlayerMove>().isdead)
         {
             if (this.speed > 0f)
             {
@@ -161,7 +161,7 @@ public class EnemyAi : MonoBehaviour
         {
             this.CurrSpeed = this.speed * this.speedmultiplier;
             this.isdetected = true;
-            this.state = EnemyAi.State.chase;
+            this.state = State.chase;
             if (Vector2.Distance(base.transform.position, this.player.position) < this.minattackdist)
             {
                 this.anim.SetBool("attack", true);
@@ -203,12 +203,12 @@ public class EnemyAi : MonoBehaviour
         bool playerInBetween = this.player.position.x > this.leftlimit.position.x && this.player.position.x < this.rightlimit.position.x;
         switch (this.state)
         {
-            case EnemyAi.State.walk:
+            case State.walk:
                 this.anim.SetFloat("walkSpeed", 1f);
                 this.isdetected = false;
                 this.once = this.checkinbetween;
                 break;
-            case EnemyAi.State.chase:
+            case State.chase:
                 this.anim.SetFloat("walkSpeed", 2f);
                 {
                     RaycastHit2D raycastHit2D = Physics2D.Raycast(this.eyes.position, this.eyes.forward, this.minchasedist, this.detectionlayers);
@@ -221,7 +221,7 @@ public class EnemyAi : MonoBehaviour
                     }
                     else
                     {
-                        this.state = EnemyAi.State.walk;
+                        this.state = State.walk;
                     }
                     break;
                 }
@@ -275,7 +275,7 @@ public class EnemyAi : MonoBehaviour
             this.sound.enemysounds.Deathsound();
             this.anim.SetBool("death", true);
             this.isdead = true;
-            UnityEngine.Object.Instantiate<GameObject>(this.orb, base.transform.position, Quaternion.identity);
+            Instantiate(this.orb, base.transform.position, Quaternion.identity);
             // Circle colliders are turned off and the body made static so the corpse no longer
             // blocks or triggers during the 1.2 s before it is destroyed.
             Component[] components = base.GetComponents(typeof(CircleCollider2D));
@@ -295,8 +295,7 @@ public class EnemyAi : MonoBehaviour
     private IEnumerator delay()
     {
         yield return new WaitForSeconds(1.2f);
-        UnityEngine.Object.Destroy(base.gameObject);
-        yield break;
+        Destroy(base.gameObject);
     }
 
     private bool once = true;

@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class FallingFountains : MonoBehaviour
 {
-    public FallingFountains.Type type;
+    public Type type;
 
     public Transform left;
 
@@ -25,17 +25,17 @@ public class FallingFountains : MonoBehaviour
 
     private void Start()
     {
-        if (this.type == FallingFountains.Type.fallingfountain)
+        if (this.type == Type.fallingfountain)
         {
             base.StartCoroutine(this.DelayEnableDisable());
         }
-        if (this.type == FallingFountains.Type.movingplatform)
+        if (this.type == Type.movingplatform)
         {
             this.movetowards = base.transform.position;
             // The platform moves along x only and keeps its starting y and z.
             this.movetowards.x = this.right.position.x;
         }
-        else if (this.type == FallingFountains.Type.movingpillar)
+        else if (this.type == Type.movingpillar)
         {
             this.movetowards = this.right.position;
         }
@@ -43,7 +43,7 @@ public class FallingFountains : MonoBehaviour
 
     private void Update()
     {
-        if (this.type == FallingFountains.Type.movingplatform)
+        if (this.type == Type.movingplatform)
         {
             // Arrival is tested in local space while the target is in world space, so the ends
             // line up only when this object and the limits share a parent frame.
@@ -57,7 +57,7 @@ public class FallingFountains : MonoBehaviour
             }
             base.transform.position = Vector3.MoveTowards(base.transform.position, this.movetowards, 1f * Time.deltaTime);
         }
-        else if (this.type == FallingFountains.Type.movingpillar)
+        else if (this.type == Type.movingpillar)
         {
             if (Vector3.Distance(base.transform.localPosition, this.right.localPosition) < 0.1f)
             {
@@ -100,17 +100,16 @@ public class FallingFountains : MonoBehaviour
                 yield return new WaitForSeconds(2f);
             }
         }
-        yield break;
     }
 
     public void OnTriggerEnter2D(Collider2D hit)
     {
-        if (hit.tag == "Player" && this.type == FallingFountains.Type.movingplatform)
+        if (hit.tag == "Player" && this.type == Type.movingplatform)
         {
             // The player's root is parented to the platform so it rides along until it leaves.
             hit.transform.root.parent = base.transform;
         }
-        else if (hit.tag == "Player" && this.type == FallingFountains.Type.fallingspear)
+        else if (hit.tag == "Player" && this.type == Type.fallingspear)
         {
             base.StartCoroutine(this.EnableFallingSpears());
             // The trigger turns itself off so the spear sequence starts only once.
@@ -120,7 +119,7 @@ public class FallingFountains : MonoBehaviour
 
     public void OnTriggerExit2D(Collider2D hit)
     {
-        if (hit.tag == "Player" && this.type == FallingFountains.Type.movingplatform)
+        if (hit.tag == "Player" && this.type == Type.movingplatform)
         {
             hit.GetComponentInParent<PlayerMove>().transform.parent = null;
         }
@@ -135,7 +134,6 @@ public class FallingFountains : MonoBehaviour
             // too.
             yield return new WaitForSeconds(this.delay);
         }
-        yield break;
     }
 
     public enum Type

@@ -34,7 +34,7 @@ public class GiftManager : MonoBehaviour
     {
         // With no saved RewardTime the reward counts as due now, so the first gift is ready at
         // once.
-        this.rewardTime = (PlayerPrefs.HasKey("RewardTime") ? DateTime.Parse(PlayerPrefs.GetString("RewardTime")) : DateTime.Now);
+        this.rewardTime = PlayerPrefs.HasKey("RewardTime") ? DateTime.Parse(PlayerPrefs.GetString("RewardTime")) : DateTime.Now;
         TimeSpan timeSpan = this.rewardTime.Subtract(DateTime.Now);
         if (this.rewardTime > DateTime.Now)
         {
@@ -54,7 +54,7 @@ public class GiftManager : MonoBehaviour
                 guimanager.instance.panels.dailyGiftPanel.SetActive(true);
                 this.once = false;
             }
-            this.hours.text = (this.minutes.text = (this.seconds.text = "00"));
+            this.hours.text = this.minutes.text = this.seconds.text = "00";
             this.rewardbutton.GetComponent<Animator>().enabled = true;
             this.RewardReady = true;
         }
@@ -94,7 +94,7 @@ public class GiftManager : MonoBehaviour
                 case 2:
                     this.SetPrefs("orbs", 25);
                     reward++;
-                    UnityEngine.Object.FindObjectOfType<thirdreward>().openpanel();
+                    FindObjectOfType<thirdreward>().openpanel();
                     break;
                 case 3:
                     this.SetPrefs("shieldcount", 3);

@@ -15,7 +15,7 @@ public class Reward
         powerups
     }
 
-    public Reward.Rewards RewardType;
+    public Rewards RewardType;
 
     public int amount;
 }

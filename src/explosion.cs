@@ -29,11 +29,10 @@ public class explosion : MonoBehaviour
         }
         else
         {
-            UnityEngine.Object.Instantiate<GameObject>(this.explosionPrefab, base.transform.position, Quaternion.Euler(Vector3.zero));
+            Instantiate(this.explosionPrefab, base.transform.position, Quaternion.identity);
             yield return new WaitForSeconds(1f);
         }
-        UnityEngine.Object.Destroy(base.gameObject);
-        yield break;
+        Destroy(base.gameObject);
     }
 
     public void OnTriggerStay2D(Collider2D hit)
