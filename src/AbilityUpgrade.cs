@@ -159,7 +159,7 @@ public class AbilityUpgrade : MonoBehaviour
     void UpgradePref(string prefname, float no)
     {
         float prefval = PlayerPrefs.GetFloat(prefname);
-        prefval = (Mathf.Abs(prefval + no));
+        prefval = Mathf.Abs(prefval + no);
         PlayerPrefs.SetFloat(prefname, prefval);
     }
 

@@ -21,7 +21,7 @@ public class EnableDisable : MonoBehaviour
     public Image cooldownimage;
     float cooldowntime;
     float currtime;
-    UnityEngine.UI.Button abilitybtn;
+    Button abilitybtn;
     bool keepmoving = true;
 
     // Start is called before the first frame update
@@ -89,12 +89,11 @@ public class EnableDisable : MonoBehaviour
                     rewardedvideoButton.SetActive(true);
                     break;
                 case panel.shop:
-                    bool status = true;
                     // True means the reward is still on cooldown. The button is then disabled and
                     // Update keeps the countdown ticking.
                     if (!settimer())
                     {
-                        rewardedvideoButton.GetComponent<Button>().interactable = (status) ? true : false;
+                        rewardedvideoButton.GetComponent<Button>().interactable = true;
                         settime = false;
                     }
                     else

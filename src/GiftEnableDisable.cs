@@ -26,9 +26,9 @@ public class GiftEnableDisable : MonoBehaviour
         base.GetComponentInParent<GiftManager>().SetText();
         int currentReward = PlayerPrefs.GetInt("curreward");
         Color color = Color.white;
-        color.a = (this.dayno < currentReward || this.dayno > currentReward) ? 0.5f : 1f;
+        color.a = (this.dayno != currentReward) ? 0.5f : 1f;
         this.dayImage.color = color;
-        this.claimedbtn.SetActive((this.dayno < currentReward) ? true : false);
+        this.claimedbtn.SetActive(this.dayno < currentReward);
         // When today's gift is ready the claim button takes the claimed button's place and this
         // slot registers itself as the one RewardBtn refreshes.
         if (this.dayno == currentReward && base.GetComponentInParent<GiftManager>().RewardReady)

@@ -159,7 +159,7 @@ public class guimanager : MonoBehaviour {
         for (int i = 1; i < worlds.Length; i++)
         {
             LevelManager.worldno = no;
-            worlds[i].levelpanel.SetActive(i==no?true:false);
+            worlds[i].levelpanel.SetActive(i == no);
             worlds[i].worldbtn.GetComponent<Image>().color = (i == no) ? Color.white : Color.grey;
         }
     }
@@ -284,8 +284,7 @@ public class guimanager : MonoBehaviour {
     }
     public int LevelNumber(int a)
     {
-        a = LevelManager.levelno;
-        return a;
+        return LevelManager.levelno;
     }
     public void RetryAnalyticTrigger()
     {
@@ -321,9 +320,8 @@ public class guimanager : MonoBehaviour {
         // highlights the clicked one.
         if (clickedimg.color == Color.grey)
         {
-            Color a = Color.grey;
-            btns.abilityUpgrade.color = a;
-            btns.abilityPurchase.color = a;
+            btns.abilityUpgrade.color = Color.grey;
+            btns.abilityPurchase.color = Color.grey;
             clickedimg.color = Color.white;
         }
     }
